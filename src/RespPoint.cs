@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RespPoint : MonoBehaviour {
+	public int CmdID = 1;
+}
