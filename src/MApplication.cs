@@ -1,0 +1,4 @@
+public class MApplication {
+	public static MApplication instance = new MApplication();
+	public bool pause;
+}

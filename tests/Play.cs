@@ -1,0 +1,39 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is global: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The tests' way into the game: from the menu, as a user plays it.</summary>
+static class Play
+{
+	/// <summary>Hosts a match from the menu and joins a team; returns the player's character.</summary>
+	public static MoveChar Match(int mode = 1, int team = 1, string minutes = "10", string players = "1")
+	{
+		Program.OpenMenu();
+		Program.Host(mode, 0, minutes, players);
+		Program.PickTeam(team);
+		return Mine();
+	}
+
+	public static MoveChar Mine()
+	{
+		return Object.FindObjectsOfType<MoveChar>().FirstOrDefault(c => c.GetComponent<NetworkView>().isMine && !c.GetComponent<BotChar>());
+	}
+
+	/// <summary>A bot of that team at that place, spawned as Respawn spawns one.</summary>
+	public static MoveChar Bot(int team, Vector3 position)
+	{
+		BotChar.next_cmd = team;
+		var bot = (Transform)Network.Instantiate(Respawn.inst.char_pref, position, Quaternion.identity, 1);
+		bot.gameObject.AddComponent<BotChar>();
+		Engine.Step();
+		return bot.GetComponent<MoveChar>();
+	}
+
+	public static string Chat()
+	{
+		return GameObject.Find("OutText").GetComponent<UnityEngine.UI.Text>().text;
+	}
+}
