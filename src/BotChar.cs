@@ -216,9 +216,8 @@ public class BotChar : MonoBehaviour {
 
             if (v_axis < 0.0f)
             {
-                // When moving backwards, turns at full rate toward the side; if h_axis is 0, this
-                // divides zero by zero and gives NaN.
-                mouse_x = (h_axis / Mathf.Abs(h_axis)) * 100.0f;
+                // When moving backwards, turns at full rate toward the side; straight back, to the right.
+                mouse_x = (h_axis < 0.0f ? -1.0f : 1.0f) * 100.0f;
             }
 
         }

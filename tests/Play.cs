@@ -17,6 +17,14 @@ static class Play
 		return Mine();
 	}
 
+	/// <summary>A match with no bots, the player parked out of everyone's sight.</summary>
+	public static MoveChar Alone(int mode = 1)
+	{
+		var me = Match(mode, mode == 3 ? 0 : 1);
+		me.transform.position = new Vector3(0, 0, -500);
+		return me;
+	}
+
 	public static MoveChar Mine()
 	{
 		return Object.FindObjectsOfType<MoveChar>().FirstOrDefault(c => c.GetComponent<NetworkView>().isMine && !c.GetComponent<BotChar>());
