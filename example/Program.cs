@@ -11,13 +11,13 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-	/// <summary>A fresh start: the build's levels, then level 0, "Menu".</summary>
+	/// <summary>A fresh start: the build's levels, then level 0, "Menu", and its first frame.</summary>
 	public static void OpenMenu()
 	{
 		Engine.Reset();
 		Levels.Register();
 		Application.LoadLevel(0);
-		Engine.Step();
+		Engine.Run(0.04f);
 	}
 
 	/// <summary>Opens the host panel, clicks the mode's and the map's toggles, types what is given into the

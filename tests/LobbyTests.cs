@@ -148,4 +148,15 @@ public class LobbyTests
 		Assert.True(Network.isServer && Network.connections.Length == 0 && shots > 0 && corpses > 0 && followed > 1000);
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void TheMenuRemembersDeathmatchAndRunsItsBackgroundMatchToo()
+	{
+		Program.OpenMenu();
+		PlayerPrefs.SetInt("gameMode", 3);
+		ReloadMenu();
+		Engine.Run(6);
+		Assert.Equal(0, Object.FindObjectsOfType<BotChar>().Single().GetComponent<MoveChar>().current_cmd);
+		Assert.Empty(Engine.errors);
+	}
 }

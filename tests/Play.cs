@@ -40,6 +40,16 @@ static class Play
 		return bot.GetComponent<MoveChar>();
 	}
 
+	/// <summary>A remote player's character, as its instantiation and its SetPlayer would arrive here.</summary>
+	public static MoveChar Remote(NetworkPlayer player, int team, Vector3 position)
+	{
+		var view = ((Transform)Object.Instantiate(Respawn.inst.char_pref, position, Quaternion.identity)).GetComponent<NetworkView>();
+		view.viewID = new NetworkViewID(player);
+		view.RPC("SetPlayer", RPCMode.All, player, "Bob", team);
+		Engine.Step();
+		return view.GetComponent<MoveChar>();
+	}
+
 	public static string Chat()
 	{
 		return GameObject.Find("OutText").GetComponent<UnityEngine.UI.Text>().text;
