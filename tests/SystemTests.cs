@@ -57,7 +57,7 @@ public class SystemTests
 	public void TheHudShowsHealthAmmoFpsAxesAndTheCrosshair()
 	{
 		var me = Play.Alone();
-		var enemy = Play.Bot(2, me.transform.position + new Vector3(0, 0, 20));
+		Play.Bot(1, me.transform.position + new Vector3(0, 0, 20));
 		me.GetComponent<NetworkView>().RPC("SetHealth", RPCMode.All, 40f);
 		Input.SetAxis("Test Y", -1);
 		Engine.Step();
@@ -71,7 +71,7 @@ public class SystemTests
 		float distance = pricel.localPosition.z;
 		Assert.InRange(distance, 17, 19.7f);
 		Assert.Equal((distance / 30 * 0.15f, 2f), (pricel.localScale.x, pricel.GetChild(0).localScale.x));
-		Assert.Equal(("BOT", PlayerList.blueAlpha05), (pricel.GetComponent<TextMesh>().text, pricel.GetComponent<TextMesh>().color));
+		Assert.Equal(("BOT", PlayerList.redAlpha05), (pricel.GetComponent<TextMesh>().text, pricel.GetComponent<TextMesh>().color));
 		Engine.Send(pricel.GetComponent<Pricel>(), "SetChildScale", 3f);
 		Assert.Equal(3, pricel.GetChild(0).localScale.y);
 		Application.LoadLevel(0);
@@ -90,7 +90,13 @@ public class SystemTests
 		Engine.Run(1);
 		Assert.Equal((yaw + 5) % 360, camera.eulerAngles.y, 1);
 		Assert.Equal(LevelCamera.target_pos + Vector3.up * 1.5f - camera.forward * 3, camera.position);
-		Assert.Contains(Object.FindObjectsOfType<Life>(), l => Vector3.Distance(l.transform.position, LevelCamera.target_pos) < 0.2f);
+		var target = Object.FindObjectsOfType<Life>().Single(l => Vector3.Distance(l.transform.position, LevelCamera.target_pos) < 0.2f);
+		var lost = target.transform.position;
+		Object.Destroy(target.gameObject);
+		Engine.Run(6.5f);
+		Assert.Equal(lost, LevelCamera.target_pos);
+		Engine.Run(1);
+		Assert.Contains(Object.FindObjectsOfType<Life>(), l => l.transform.position == LevelCamera.target_pos);
 		var others = new[] { new GameObject("Eye", typeof(Camera)), new GameObject("Eye", typeof(Camera)) };
 		Engine.Step();
 		Assert.Equal((false, false), (camera.GetComponent<Camera>().enabled, camera.GetComponent<AudioListener>().enabled));
