@@ -37,7 +37,6 @@ namespace UnityEngine
 		// Nearly equal counts as equal, as in the engine.
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 
 		internal Num.Vector3 N { get { return new Num.Vector3(x, y, z); } }
 		internal static Vector3 From(Num.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
