@@ -71,9 +71,6 @@ public static class Levels
 		limit.child.gameObject.SetActive(false);
 
 		Ui("Timer", canvas, typeof(Text), typeof(ShowTimer));
-		var score = Ui("Score", canvas, typeof(ShowScore));
-		Ui("Text", Ui("red", score), typeof(Text));
-		Ui("Text", Ui("blue", score), typeof(Text));
 		Ui("Health", canvas, typeof(Image), typeof(ShowHealth));
 		Ui("Patrons", canvas, typeof(Text), typeof(ShowPatrons));
 		for (int cmd = 1; cmd <= 2; cmd++) {
@@ -86,8 +83,8 @@ public static class Levels
 		Arena(canvas, pad);
 	}
 
-	/// <summary>What both levels hold: the maps, the spawner with the team panel, the player list, the chat and
-	/// the spectator camera.</summary>
+	/// <summary>What both levels hold: the maps, the team scores, the spawner with the team panel, the player list,
+	/// the chat and the spectator camera.</summary>
 	static void Arena(Transform canvas, Transform gamePad)
 	{
 		var clip = AudioClip.Create("shot", 4410, 1, 44100, false);
@@ -112,6 +109,9 @@ public static class Levels
 		Map("space ship", maps, 20, box);
 		Map("space station", maps, 25, box);
 
+		var score = Ui("Score", canvas, typeof(ShowScore));
+		Ui("Text", Ui("red", score), typeof(Text));
+		Ui("Text", Ui("blue", score), typeof(Text));
 		var teams = Ui("SelectCMD", canvas, typeof(SelectCMD));
 		teams.gameObject.SetActive(false);
 		teams.GetComponent<SelectCMD>().gamePad = gamePad;

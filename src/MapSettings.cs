@@ -48,8 +48,7 @@ public class MapSettings : MonoBehaviour {
 	{
         Respawn.is_start = true;
         ServerSetting.gameMode = game_mode;
-		// The menu has no ShowScore.
-		if (ServerSetting.gameMode != 1 && ShowScore.inst != null) {
+		if (ServerSetting.gameMode != 1) {
 			ShowScore.inst.Hide();
 		}
 		// map_index picks a child of this object, so it must be below the number of children.
