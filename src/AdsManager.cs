@@ -209,7 +209,7 @@ public class AdsManager : MonoBehaviour {
 				
 				if(Advertisement.isReady()){
 					
-					Advertisement.Show();
+					Advertisement.Show(null, new ShowOptions { resultCallback = didUnityAds });
 					return;
 					
 				}else{
@@ -410,6 +410,11 @@ public class AdsManager : MonoBehaviour {
 	} 
 	
 	void didChartboost(CBLocation location){
+		if(exitAds)
+			Application.Quit();
+	}
+	
+	void didUnityAds(ShowResult result){
 		if(exitAds)
 			Application.Quit();
 	}

@@ -34,13 +34,13 @@ public class LevelCamera : MonoBehaviour {
     void Update() {
         int cams_count = 0;
         foreach (Camera cam in Camera.allCameras) {
-            if (cam.enabled) {
+            if (cam.enabled && cam.transform.root != transform.root) {
                 cams_count++;
             }
         }
-        // More than two enabled cameras means another camera, such as a spawned player's, is
-        // active, so this spectator rig and its listener switch off until that camera goes away.
-        if (cams_count > 2) {
+        // An enabled camera outside this rig, such as a spawned player's, switches this spectator
+        // rig and its listener off until that camera goes away.
+        if (cams_count > 0) {
             Camera[] cameras = GetComponentsInChildren<Camera>();
             foreach (Camera cam in cameras) {
                 cam.enabled = false;

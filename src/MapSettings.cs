@@ -85,6 +85,8 @@ public class MapSettings : MonoBehaviour {
 	{
 		time_limit = limit;
 		t1 = now;
+		// The server's clock is already running, so the local startup must not reset it.
+		is_start = true;
 	}
 	[RPC]void End(){
         is_end = true;

@@ -20,7 +20,7 @@ public class ShowPatrons : MonoBehaviour {
 
         if(target!=null)
         {
-            outTxt.text = ""+target.MagazineCur+"/";
+            outTxt.text = ""+target.MagazineCur+"/"+target.PatronsCount;
         }
         else
         {

@@ -18,8 +18,9 @@ public class VRHead : MonoBehaviour {
 	void LateUpdate()
 	{
 		transform.up = new Vector3(Input.gyro.gravity.normalized.x, -Input.gyro.gravity.normalized.y, -Input.gyro.gravity.normalized.z);
-		// Yaw rate accumulates into y, giving the head's turn relative to the body.
-		if (Mathf.Abs(Input.gyro.rotationRate.y) > 0.1f) y -= Input.gyro.rotationRate.y;
+		// Yaw rate (radians per second) accumulates into y in degrees, giving the head's turn
+		// relative to the body.
+		if (Mathf.Abs(Input.gyro.rotationRate.y) > 0.1f) y -= Input.gyro.rotationRate.y * Mathf.Rad2Deg * Time.deltaTime;
 		float max_rot = 10;
 		// Beyond 10 degrees the excess turns the body and y stays at the limit, e.g. y=13 turns
 		// root 3.

@@ -90,7 +90,7 @@ public class VistrelObj : MonoBehaviour
 		{
 			if (sparks) 
 			{
-				Transform ps = Instantiate (sparks, pos, new Quaternion ()) as Transform;
+				Transform ps = Instantiate (sparks, pos, Quaternion.identity) as Transform;
 				Destroy (ps.gameObject, 0.5f);
 			}
 		}

@@ -108,12 +108,13 @@ public class WeaponObj : MonoBehaviour {
 					
 					// Refill from the reserve by the shortfall. If the reserve goes negative, the
 					// magazine gives back the deficit: with max 8, current 2 and reserve 4, the
-					// reserve becomes -2 and the magazine 6.
+					// magazine becomes 6 and the reserve 0.
 					patronsCount -= (magazineMaxVol-magazineCur);
 					magazineCur = magazineMaxVol;
 					
 					if(patronsCount<0){
 						magazineCur += patronsCount;
+						patronsCount = 0;
 					}
 					
 					reboot=false;
@@ -151,9 +152,7 @@ public class WeaponObj : MonoBehaviour {
 
 
 			
-			// magazineCur is already decremented here, so the shot that empties the magazine skips
-			// del_shoot.
-			if(del_shoot != null && magazineCur > 0)
+			if(del_shoot != null)
 				del_shoot();
 			
 			

@@ -79,8 +79,10 @@ public class LobbyTests
 			Assert.Equal((0f, 0.5f), (eyes[0].rect.x, eyes[1].rect.x));
 			Assert.Equal(0.1f, Vector3.Distance(eyes[0].transform.position, eyes[1].transform.position), 3);
 		}
+		for (int i = 0; i < 2; i++, Engine.Step())
+			Assert.All(Object.FindObjectOfType<LevelCamera>().GetComponentsInChildren<Camera>(), c => Assert.False(c.enabled));
 		Assert.All(Object.FindObjectOfType<DZVirtGamePad>().GetComponentsInChildren<Image>(), i => Assert.Equal(0, i.color.a));
-		Input.gyro.rotationRate = new Vector3(0, -4, 0);
+		Input.gyro.rotationRate = new Vector3(0, -200 / Mathf.Rad2Deg, 0);
 		float yaw = me.transform.eulerAngles.y;
 		Engine.Run(0.1f);
 		Assert.Equal(yaw + 10, me.transform.eulerAngles.y, 2);

@@ -158,11 +158,14 @@ public class MatchTests
 		Assert.Equal(yaw + 25, me.transform.eulerAngles.y, 1);
 		Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));
 		Engine.Run(5);
+		int presses = 0;
+		DZVirtGamePad.inst.aBtnDown += () => presses++;
 		Input.SetKey(KeyCode.Space, true);
 		Input.SetMouseButton(0, true);
+		Input.SetButton("Fire1", true);
 		Engine.Run(0.2f);
 		Assert.Equal(5, me.GetComponent<Rigidbody>().velocity.y);
-		Assert.True(me.GetGun().MagazineCur < 20);
+		Assert.True(me.GetGun().MagazineCur < 20 && presses == 1);
 		GameMenu.Instance.OnPause();
 		Engine.Step();
 		Assert.True(Cursor.visible);
@@ -316,5 +319,10 @@ public class MatchTests
 		Engine.Run(10);
 		Assert.True(!MapSettings.is_end && GameMenu.Instance.state == GameMenu.State.Game && !MApplication.instance.pause);
 		Assert.Null(Play.Mine());
+		Play.Join("10.0.0.9");
+		Engine.Run(0.1f);
+		Object.FindObjectOfType<MapSettings>().GetComponent<NetworkView>().RPC("LimitTime", Network.player, 60f, 30f);
+		Engine.Run(3);
+		Assert.Equal("0:27", Object.FindObjectOfType<ShowTimer>().GetComponent<Text>().text);
 	}
 }

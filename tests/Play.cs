@@ -50,6 +50,16 @@ static class Play
 		return view.GetComponent<MoveChar>();
 	}
 
+	/// <summary>From the menu's server list panel, types the address into "IP" and clicks connect.</summary>
+	public static void Join(string ip)
+	{
+		Program.OpenMenu();
+		Engine.Send(ServerSetting.inst, "ShowListPanel");
+		var connect = Object.FindObjectOfType<ConnectToLocal>();
+		connect.transform.parent.Find("IP").GetComponent<UnityEngine.UI.InputField>().text = ip;
+		Engine.Send(connect, "Click");
+	}
+
 	public static string Chat()
 	{
 		return GameObject.Find("OutText").GetComponent<UnityEngine.UI.Text>().text;

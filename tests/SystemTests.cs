@@ -65,7 +65,7 @@ public class SystemTests
 		Input.SetAxis("Test Y", 0);
 		Engine.Run(1.1f);
 		Assert.Equal(0.4f, Object.FindObjectOfType<ShowHealth>().transform.localScale.x);
-		Assert.Equal("20/", Object.FindObjectOfType<ShowPatrons>().GetComponent<Text>().text);
+		Assert.Equal("20/10000", Object.FindObjectOfType<ShowPatrons>().GetComponent<Text>().text);
 		Assert.Matches("^FPS=(49|50)$", GameObject.Find("Fps").GetComponent<GUIText>().text);
 		var pricel = me.GetGun().transform.Find("pricel");
 		float distance = pricel.localPosition.z;
@@ -97,10 +97,10 @@ public class SystemTests
 		Assert.Equal(lost, LevelCamera.target_pos);
 		Engine.Run(1);
 		Assert.Contains(Object.FindObjectsOfType<Life>(), l => l.transform.position == LevelCamera.target_pos);
-		var others = new[] { new GameObject("Eye", typeof(Camera)), new GameObject("Eye", typeof(Camera)) };
-		Engine.Step();
+		var other = new GameObject("Eye", typeof(Camera)).GetComponent<Camera>();
+		Engine.Run(0.04f);
 		Assert.Equal((false, false), (camera.GetComponent<Camera>().enabled, camera.GetComponent<AudioListener>().enabled));
-		others[0].GetComponent<Camera>().enabled = false;
+		other.enabled = false;
 		Engine.Step();
 		Assert.True(camera.GetComponent<Camera>().enabled);
 	}
@@ -143,11 +143,7 @@ public class SystemTests
 	[Fact]
 	public void AClientThatLosesItsServerSaysConnectionErrorAndStops()
 	{
-		Program.OpenMenu();
-		Engine.Send(ServerSetting.inst, "ShowListPanel");
-		var connect = Object.FindObjectOfType<ConnectToLocal>();
-		connect.transform.parent.Find("IP").GetComponent<InputField>().text = "10.0.0.9";
-		Engine.Send(connect, "Click");
+		Play.Join("10.0.0.9");
 		Engine.Run(3);
 		Assert.True(Network.isClient && !Respawn.is_start);
 		Network.CloseConnection(Network.connections[0], true);
@@ -213,6 +209,13 @@ public class SystemTests
 		Engine.Run(3.1f);
 		Assert.Equal((6, true), (Interstitials(), Application.quitCalled));
 		MApplication.instance.pause = false;
+		Program.OpenMenu();
+		ads = AdsManager.Instance;
+		ads.useChartboostInterstitial = false;
+		ads.exitAds = true;
+		Advertisement.Initialize(ads.UnityAdsId);
+		ads.ShowInterstitial();
+		Assert.Equal((1, true), (Advertisement.shown, Application.quitCalled));
 	}
 
 	[Fact]

@@ -86,8 +86,8 @@ namespace UnityEngine
 
         void Update()
         {
-            // Fire1 and the left mouse button can both fire, so a single press on desktop may
-            // raise the A events twice.
+            // Fire1 and the left mouse button can both fire; a press seen as Fire1 is not raised
+            // again for the mouse.
             if (Input.GetButtonDown("Fire1"))
             {
                 OnABtnDown();
@@ -107,11 +107,11 @@ namespace UnityEngine
 
             if (IsWinPlatform())
             {
-                if (Input.GetMouseButtonDown(0))
+                if (Input.GetMouseButtonDown(0) && !Input.GetButtonDown("Fire1"))
                 {
                     OnABtnDown();
                 }
-                if (Input.GetMouseButtonUp(0))
+                if (Input.GetMouseButtonUp(0) && !Input.GetButtonUp("Fire1"))
                 {
                     OnABtnUp();
                 }
