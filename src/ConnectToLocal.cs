@@ -13,7 +13,7 @@ public class ConnectToLocal : MonoBehaviour {
 
 	public void Click() {
 		UnityEngine.UI.InputField ip_field = transform.parent.FindChild("IP").GetComponent<UnityEngine.UI.InputField>();
-		NetworkConnectionError err = Network.Connect(ip_field.text, 22222);
+		NetworkConnectionError err = Network.Connect(ip_field.text, ServerSetting.port);
 		if(err != NetworkConnectionError.ConnectionFailed) {
 			if(err == NetworkConnectionError.NoError)
 				MainMenu.Instance.LoadLevel(1);

@@ -31,7 +31,7 @@ public class Respawn : MonoBehaviour {
 		rt1 = reg_intr - 5;
 		inst = this;
 		if(Application.loadedLevelName == "Menu")
-		Network.InitializeServer(0, 22222);
+		Network.InitializeServer(0, ServerSetting.port);
 		else
 		{
 			GameMenu.Instance.OnBack();
@@ -78,7 +78,7 @@ public class Respawn : MonoBehaviour {
 		rt1 += Time.deltaTime;
 		if(Network.isServer && rt1 > reg_intr && Application.loadedLevelName != "Menu") {
 			rt1 = 0;
-			MasterServer.RegisterHost("Death Shooter DorviBex v0.35",ServerSetting.serverName, "map: " + (ServerSetting.map_index == 0 ? "space ship" : "space station")
+			MasterServer.RegisterHost(ServerSetting.gameType,ServerSetting.serverName, "map: " + (ServerSetting.map_index == 0 ? "space ship" : "space station")
 					+ "   players: " + Network.connections.Length);
 		}
 		if(myCmd == int.MinValue) {
