@@ -35,7 +35,7 @@ public class BotChar : MonoBehaviour {
 
     private Otmetka next_otmetka;
 
-    public static int next_cmd = 1;
+    public static int next_cmd = TEAM.RED;
 
     void Start()
     {
@@ -63,12 +63,12 @@ public class BotChar : MonoBehaviour {
                 // onward; team 0 ignores this and picks either list at random below.
                 if (pref_flag_take)
                 {
-                    if (this_char.current_cmd == 2)
+                    if (this_char.current_cmd == TEAM.BLUE)
                     {
                         // An empty route list makes the index out of range and throws.
                         next_otmetka = c.GetComponent<Otmetka>().posible_way_cmd_1[Random.Range(0, c.GetComponent<Otmetka>().posible_way_cmd_1.Length)];
                     }
-                    if (this_char.current_cmd == 1)
+                    if (this_char.current_cmd == TEAM.RED)
                     {
                         next_otmetka = c.GetComponent<Otmetka>().posible_way_cmd_2[Random.Range(0, c.GetComponent<Otmetka>().posible_way_cmd_2.Length)];
                     }
@@ -76,11 +76,11 @@ public class BotChar : MonoBehaviour {
                 }
                 else
                 {
-                    if (this_char.current_cmd == 1)
+                    if (this_char.current_cmd == TEAM.RED)
                     {
                         next_otmetka = c.GetComponent<Otmetka>().posible_way_cmd_1[Random.Range(0, c.GetComponent<Otmetka>().posible_way_cmd_1.Length)];
                     }
-                    if (this_char.current_cmd == 2)
+                    if (this_char.current_cmd == TEAM.BLUE)
                     {
                         next_otmetka = c.GetComponent<Otmetka>().posible_way_cmd_2[Random.Range(0, c.GetComponent<Otmetka>().posible_way_cmd_2.Length)];
                     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Flag : MonoBehaviour {
-	public int cmd = 1;
+	public int cmd = TEAM.RED;
 
 	private Vector3 defPos;
 	private Quaternion defRot;
@@ -19,8 +19,8 @@ public class Flag : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		if(cmd == 1) f_cmd1 = this;
-		if(cmd == 2) f_cmd2 = this;
+		if(cmd == TEAM.RED) f_cmd1 = this;
+		if(cmd == TEAM.BLUE) f_cmd2 = this;
 
 		foreach(var flag in FindObjectsOfType<Flag>()) {
 			if(flag.cmd != cmd)
@@ -29,21 +29,21 @@ public class Flag : MonoBehaviour {
 
 		defPos = transform.position;
 		defRot = transform.rotation;
-		if(cmd == 1) foreach(var ren in GetComponentsInChildren<Renderer>()) ren.material.color = new Color(1,0,0);
-		if(cmd == 2) foreach(var ren in GetComponentsInChildren<Renderer>()) ren.material.color = new Color(0,0,1);
+		if(cmd == TEAM.RED) foreach(var ren in GetComponentsInChildren<Renderer>()) ren.material.color = new Color(1,0,0);
+		if(cmd == TEAM.BLUE) foreach(var ren in GetComponentsInChildren<Renderer>()) ren.material.color = new Color(0,0,1);
 		if(ServerSetting.gameMode != 1) {
 			transform.position = new Vector3(10000,10000,10000);
 		}
 	}
 
 	public static Flag MyFlag(int cmd) {
-		if(cmd == 1)
+		if(cmd == TEAM.RED)
 			return f_cmd1;
 		else return f_cmd2;
 	}
 
 	public static Flag OtherFlag(int cmd) {
-		if(cmd == 1)
+		if(cmd == TEAM.RED)
 			return f_cmd2;
 		else return f_cmd1;
 	}
@@ -98,7 +98,7 @@ public class Flag : MonoBehaviour {
 	public void CaptureBy(MoveChar mc) {
 		mc.Take_flag = false;
 		GetComponent<NetworkView>().RPC("SetPosition",RPCMode.AllBuffered, defPos);
-		if(mc.current_cmd == 1) ShowScore.redCmd++;
+		if(mc.current_cmd == TEAM.RED) ShowScore.redCmd++;
 		else ShowScore.blueCmd++;
 		MapSettings.inst.SendScore();
 		DZChat.inst.SendSysMessage(mc.charName + " capture the flag!");

@@ -12,8 +12,8 @@ public class FlagTaken : MonoBehaviour {
 	public void Show(int cmd) {
 		gameObject.SetActive(true);
 		Color c = PlayerList.redAlpha05;
-		if(cmd == 2) c = PlayerList.redAlpha05;
-		if(cmd == 1) c = PlayerList.blueAlpha05;
+		if(cmd == TEAM.BLUE) c = PlayerList.redAlpha05;
+		if(cmd == TEAM.RED) c = PlayerList.blueAlpha05;
 		foreach(var im in GetComponentsInChildren<UnityEngine.UI.Image>()) {
 			im.color = c;
 		}

@@ -211,8 +211,8 @@ public class MoveChar : MonoBehaviour {
         /////
         Color tCcol = new Color(1,1,1);
 
-        if (cmd == 1) tCcol = new Color(0, 0, 1);
-        if (cmd == 2) tCcol = new Color(1, 0, 0);
+        if (cmd == TEAM.RED) tCcol = new Color(0, 0, 1);
+        if (cmd == TEAM.BLUE) tCcol = new Color(1, 0, 0);
 
         foreach(var rnd in flag_spine.GetComponentsInChildren<Renderer>()) {
 
@@ -227,8 +227,8 @@ public class MoveChar : MonoBehaviour {
 
         current_cmd = cmd;
 
-        if (current_cmd==1)     GetComponentInChildren<Renderer>().material.color = new Color(1, 0, 0);
-        if (current_cmd==2)     GetComponentInChildren<Renderer>().material.color = new Color(0, 0, 1);
+        if (current_cmd==TEAM.RED)     GetComponentInChildren<Renderer>().material.color = new Color(1, 0, 0);
+        if (current_cmd==TEAM.BLUE)     GetComponentInChildren<Renderer>().material.color = new Color(0, 0, 1);
 
         if (name != string.Empty)
             PlayerList.inst.Add(plr, name, cmd);

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 public class RespPoint : MonoBehaviour {
-	public int CmdID = 1;
+	public int CmdID = TEAM.RED;
 }

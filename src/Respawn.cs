@@ -111,22 +111,22 @@ public class Respawn : MonoBehaviour {
 		int cmd_1 = 0;
 		int cmd_2 = 0;
 
-		if(FindObjectsOfType<BotChar>().Length + PlayerList.inst.GetCmdList(0).Count + PlayerList.inst.GetCmdList(1).Count + PlayerList.inst.GetCmdList(2).Count >= ServerSetting.max_players_count) {
+		if(FindObjectsOfType<BotChar>().Length + PlayerList.inst.GetCmdList(0).Count + PlayerList.inst.GetCmdList(TEAM.RED).Count + PlayerList.inst.GetCmdList(TEAM.BLUE).Count >= ServerSetting.max_players_count) {
 			return;
 		}
 		
 		foreach(BotChar bc in FindObjectsOfType<BotChar>()) {
-			if(bc.GetComponent<MoveChar>().current_cmd == 1) cmd_1++;
+			if(bc.GetComponent<MoveChar>().current_cmd == TEAM.RED) cmd_1++;
 			else cmd_2++;
 		}
-		cmd_1 += PlayerList.inst.GetCmdList(1).Count;
-		cmd_2 += PlayerList.inst.GetCmdList(2).Count;
+		cmd_1 += PlayerList.inst.GetCmdList(TEAM.RED).Count;
+		cmd_2 += PlayerList.inst.GetCmdList(TEAM.BLUE).Count;
 		
 		int next_cmd = 0;
 		if(cmd_2 > cmd_1) {
-			next_cmd = 1;
+			next_cmd = TEAM.RED;
 		}else {
-			next_cmd = 2;
+			next_cmd = TEAM.BLUE;
 		}
 		if(ServerSetting.gameMode == 3) {
 			next_cmd = 0;

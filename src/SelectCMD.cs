@@ -18,13 +18,13 @@ public class SelectCMD : MonoBehaviour {
 	}
 
 	public void SetCMDRed() {
-		cmd = 1;
+		cmd = TEAM.RED;
 		gameObject.SetActive(false);
 		gamePad.gameObject.SetActive(true);
 	}
 
 	public void SetCMDBlue() {
-		cmd = 2;
+		cmd = TEAM.BLUE;
 		gameObject.SetActive(false);
 		gamePad.gameObject.SetActive(true);
 	}

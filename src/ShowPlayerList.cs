@@ -5,13 +5,13 @@ using UnityEngine;
 /// </summary>
 public class ShowPlayerList : MonoBehaviour {
 
-    public int cmd = 1;//0-это все
+    public int cmd = TEAM.RED;//0-это все
 
     float s_intr = 1;
     float t1 = 0;
 	// Use this for initialization
 	void Start () {
-        if (cmd == 2)
+        if (cmd == TEAM.BLUE)
         {
             Color color=new Color(0,0,1);
             foreach (UnityEngine.UI.Text item in transform.GetComponentsInChildren<UnityEngine.UI.Text>())

@@ -14,8 +14,8 @@ public class Trup : MonoBehaviour {
 	[RPC]
 	public void SetCMD(int cmd) {
 		Color color = new Color(1,1,1);
-		if(cmd == 1) color = new Color(1,0,0);
-		if(cmd == 2) color = new Color(0,0,1);
+		if(cmd == TEAM.RED) color = new Color(1,0,0);
+		if(cmd == TEAM.BLUE) color = new Color(0,0,1);
 		foreach(Renderer ren in transform.GetComponentsInChildren<Renderer>()) ren.material.color = color;
 	}
 	
