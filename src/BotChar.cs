@@ -187,7 +187,7 @@ public class BotChar : MonoBehaviour {
         if (target_attake)
         {
             // Stops moving to aim, unless the gun is reloading or the bot is carrying a flag.
-            if (!this_char.GetGun().isReboot && !this_char.Take_flag)
+            if (!this_char.GetGun().isReloading && !this_char.Take_flag)
             {
                 v_axis = 0.0f;
                 h_axis = 0.0f;

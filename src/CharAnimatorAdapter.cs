@@ -27,7 +27,7 @@ public class CharAnimatorAdapter : MonoBehaviour {
 	
 	void Update () {
 		
-		antr.SetBool("reload", this_mc.GetGun().isReboot);
+		antr.SetBool("reload", this_mc.GetGun().isReloading);
 		
 		// The local character zeroes layers 0-3 and 5. Others zero layer 4 and drive layers 1 and
 		// 2 from local velocity.

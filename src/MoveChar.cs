@@ -91,7 +91,7 @@ public class MoveChar : MonoBehaviour {
 
                 DZVirtGamePad.inst.aBtnUp = GunOff;
 
-                DZVirtGamePad.inst.bBtnClick = Reboot;
+                DZVirtGamePad.inst.bBtnClick = Reload;
 
                 DZVirtGamePad.inst.xBtnClick = ChooseGun;
 
@@ -246,8 +246,8 @@ public class MoveChar : MonoBehaviour {
         gun.SwitchOff();
     }
 
-    private void Reboot() {
-        gun.Reboot();
+    private void Reload() {
+        gun.Reload();
     }
 
     private void Jump() {

@@ -5,7 +5,7 @@ public class WeaponObj : MonoBehaviour {
 	public delegate void OnShoot();
 	public OnShoot del_shoot;
 
-	float rebootTime = 2f;
+	float reloadTime = 2f;
 	public float interval = 0.5f;
 
 	public VistrelObj vistrel_current;
@@ -23,11 +23,11 @@ public class WeaponObj : MonoBehaviour {
 	float t1;
 	bool is_on;
 	
-	public bool isReboot{
-		get{return reboot;}
+	public bool isReloading{
+		get{return reloading;}
 	}
 	
-	bool reboot;
+	bool reloading;
 	float razbros;
 	float razbros_speed = 0.5f;
 	float razbros_max = 5f;
@@ -103,8 +103,8 @@ public class WeaponObj : MonoBehaviour {
 			
 			t1+=Time.deltaTime;
 			
-			if(reboot){
-				if(t1>=rebootTime){
+			if(reloading){
+				if(t1>=reloadTime){
 					
 					// Refill from the reserve by the shortfall. If the reserve goes negative, the
 					// magazine gives back the deficit: with max 8, current 2 and reserve 4, the
@@ -117,7 +117,7 @@ public class WeaponObj : MonoBehaviour {
 						patronsCount = 0;
 					}
 					
-					reboot=false;
+					reloading=false;
 					t1=0;
 				}
 				return;
@@ -125,7 +125,7 @@ public class WeaponObj : MonoBehaviour {
 			
 			
 			if(magazineCur<=0){
-				Reboot();
+				Reload();
 			}
 
 			if(!is_on || t1<interval || magazineCur <= 0)
@@ -169,12 +169,12 @@ public class WeaponObj : MonoBehaviour {
 		
 	#endregion
 	
-	public void Reboot(){
+	public void Reload(){
 
 		if(magazineCur >= magazineMaxVol || patronsCount <= 0) return;
 		
 		razbros = 0;
-		reboot = true;
+		reloading = true;
 		t1=0;
 	}
 	

@@ -140,7 +140,7 @@ public class MatchTests
 		Assert.Equal(15, gun.MagazineCur);
 		Input.SetButton("Fire2", true);
 		Engine.Step();
-		Assert.True(gun.isReboot);
+		Assert.True(gun.isReloading);
 		me.GetComponent<NetworkView>().RPC("SetGun", RPCMode.All, 3);
 		Input.SetButton("Fire3", true);
 		Engine.Step();
@@ -188,7 +188,7 @@ public class MatchTests
 		Assert.Equal(from + shot.forward * 2, shot.position);
 		Assert.True(sight.localScale.x > 2);
 		Engine.Run(2.2f);
-		Assert.True(gun.isReboot && gun.MagazineCur == 0);
+		Assert.True(gun.isReloading && gun.MagazineCur == 0);
 		Engine.Run(2);
 		Assert.Equal((20, 9980), (gun.MagazineCur, gun.PatronsCount));
 		Assert.False(shot);
