@@ -11,9 +11,9 @@ public class FlagTaken : MonoBehaviour {
 	
 	public void Show(int cmd) {
 		gameObject.SetActive(true);
-		Color c = PlayerList.redAlpha05;
-		if(cmd == TEAM.BLUE) c = PlayerList.redAlpha05;
-		if(cmd == TEAM.RED) c = PlayerList.blueAlpha05;
+		Color c = PlayerList.redAlpha02;
+		if(cmd == TEAM.BLUE) c = PlayerList.redAlpha02;
+		if(cmd == TEAM.RED) c = PlayerList.blueAlpha02;
 		foreach(var im in GetComponentsInChildren<UnityEngine.UI.Image>()) {
 			im.color = c;
 		}

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public class PlayerList : MonoBehaviour {
 	public static PlayerList inst;
 
-	public static Color redAlpha05 = new Color(1,0,0,0.2f);
-	public static Color blueAlpha05 = new Color(0,0,1,0.2f);
+	public static Color redAlpha02 = new Color(1,0,0,0.2f);
+	public static Color blueAlpha02 = new Color(0,0,1,0.2f);
 
 	public class PlayerData {
 		public NetworkPlayer player;

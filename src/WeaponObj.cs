@@ -77,9 +77,9 @@ public class WeaponObj : MonoBehaviour {
 							pricel_text.text = mc.charName;
 
 							if(mc.current_cmd == TEAM.RED)
-								pricel_text.color = PlayerList.redAlpha05;
+								pricel_text.color = PlayerList.redAlpha02;
 							if(mc.current_cmd == TEAM.BLUE)
-								pricel_text.color = PlayerList.blueAlpha05;
+								pricel_text.color = PlayerList.blueAlpha02;
 						}else{
 							pricel_text.text = string.Empty;
 						}

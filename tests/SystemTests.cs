@@ -71,7 +71,7 @@ public class SystemTests
 		float distance = pricel.localPosition.z;
 		Assert.InRange(distance, 17, 19.7f);
 		Assert.Equal((distance / 30 * 0.15f, 2f), (pricel.localScale.x, pricel.GetChild(0).localScale.x));
-		Assert.Equal(("BOT", PlayerList.redAlpha05), (pricel.GetComponent<TextMesh>().text, pricel.GetComponent<TextMesh>().color));
+		Assert.Equal(("BOT", PlayerList.redAlpha02), (pricel.GetComponent<TextMesh>().text, pricel.GetComponent<TextMesh>().color));
 		Engine.Send(pricel.GetComponent<Pricel>(), "SetChildScale", 3f);
 		Assert.Equal(3, pricel.GetChild(0).localScale.y);
 		Application.LoadLevel(0);
