@@ -37,12 +37,12 @@ public class DZChat : MonoBehaviour {
 
 	[RPC]
 	public void Message(string player_name, string message) {
-		string friendly_player_name = string.Empty;
+		string line = string.Empty;
 		if(player_name != string.Empty)
-			friendly_player_name = player_name + ": ";
-		friendly_player_name += message;
+			line = player_name + ": ";
+		line += message;
 
-		msgs.Add(friendly_player_name);
+		msgs.Add(line);
 		if(msgs.Count > 4)
 			msgs.RemoveAt(0);
 

@@ -209,14 +209,14 @@ public class MoveChar : MonoBehaviour {
     private void SetPlayer(NetworkPlayer plr, string name, int cmd) {
 
         /////
-        Color tCcol = new Color(1,1,1);
+        Color flag_color = new Color(1,1,1);
 
-        if (cmd == TEAM.RED) tCcol = new Color(0, 0, 1);
-        if (cmd == TEAM.BLUE) tCcol = new Color(1, 0, 0);
+        if (cmd == TEAM.RED) flag_color = new Color(0, 0, 1);
+        if (cmd == TEAM.BLUE) flag_color = new Color(1, 0, 0);
 
         foreach(var rnd in flag_spine.GetComponentsInChildren<Renderer>()) {
 
-            rnd.material.color = tCcol;
+            rnd.material.color = flag_color;
         }
 
         Take_flag = false;

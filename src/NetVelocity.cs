@@ -1,14 +1,14 @@
 using UnityEngine;
 
 public class NetVelocity : MonoBehaviour {
-	private Vector3 last_pos;
+	private Vector3 last_vel;
 
 	private float t1 = 0;
 	private float intrvl = 0.2f;
 
 	// Use this for initialization
 	void Start () {
-		last_pos = GetComponent<Rigidbody>().velocity;
+		last_vel = GetComponent<Rigidbody>().velocity;
 	}
 	
 	// Update is called once per frame
@@ -17,10 +17,10 @@ public class NetVelocity : MonoBehaviour {
 		if(t1 < intrvl)
 			return;
 
-		if(GetComponent<NetworkView>().isMine && (last_pos != GetComponent<Rigidbody>().velocity || t1 > 1) ) {
+		if(GetComponent<NetworkView>().isMine && (last_vel != GetComponent<Rigidbody>().velocity || t1 > 1) ) {
 			t1 = 0;
 			GetComponent<NetworkView>().RPC("SyncronizationVel",RPCMode.All, GetComponent<Rigidbody>().velocity);
-			last_pos = GetComponent<Rigidbody>().velocity;
+			last_vel = GetComponent<Rigidbody>().velocity;
 		}
 	}
 
@@ -29,7 +29,7 @@ public class NetVelocity : MonoBehaviour {
 	}
 
 	[RPC]
-	void SyncronizationVel(Vector3 pos) {
-		GetComponent<Rigidbody>().velocity = pos;
+	void SyncronizationVel(Vector3 vel) {
+		GetComponent<Rigidbody>().velocity = vel;
 	}
 }

@@ -1,14 +1,14 @@
 using UnityEngine;
 
 public class NetYRot : MonoBehaviour {
-	private float last_pos;
+	private float last_y_rot;
 
 	private float t1 = 0;
 	private float intrvl = 0.2f;
 
 	// Use this for initialization
 	void Start () {
-		last_pos = transform.eulerAngles.y;
+		last_y_rot = transform.eulerAngles.y;
 	}
 	
 	// Update is called once per frame
@@ -18,9 +18,9 @@ public class NetYRot : MonoBehaviour {
 			return;
 		t1 = 0;
 
-		if(GetComponent<NetworkView>().isMine && (last_pos != transform.eulerAngles.y ) ) {
+		if(GetComponent<NetworkView>().isMine && (last_y_rot != transform.eulerAngles.y ) ) {
 			GetComponent<NetworkView>().RPC("SyncronizationYRot",RPCMode.All, transform.eulerAngles.y);
-			last_pos = transform.eulerAngles.y;
+			last_y_rot = transform.eulerAngles.y;
 		}
 	}
 
@@ -30,7 +30,7 @@ public class NetYRot : MonoBehaviour {
 	}
 
 	[RPC]
-	void SyncronizationYRot(float pos) {
-		transform.eulerAngles = new Vector3(transform.eulerAngles.x,pos,transform.eulerAngles.z);
+	void SyncronizationYRot(float y_rot) {
+		transform.eulerAngles = new Vector3(transform.eulerAngles.x,y_rot,transform.eulerAngles.z);
 	}
 }

@@ -38,18 +38,18 @@ public class UIJoistick : MonoBehaviour
     {
         Vector3 mouse_pos = Vector3.zero;
 
-        bool is_structure;
+        bool is_tracked;
         if (cur_finger_id == int.MinValue)
         {
-            is_structure = false;
+            is_tracked = false;
         }
         else
         {
-            is_structure = true;
+            is_tracked = true;
         }
 
         //определение первоначального касания джойстика
-        if (!is_structure)
+        if (!is_tracked)
         if (Input.touchCount > 0)
         {
             foreach (var item in Input.touches)
@@ -59,23 +59,23 @@ public class UIJoistick : MonoBehaviour
                 // tracked.
                 if ((mouse_pos - joystic_pos).magnitude < radius)
                 {
-                    is_structure = true;
+                    is_tracked = true;
                     cur_finger_id = item.fingerId;
                 }
             }
         }
 
         //слежение за пальцем который коснулся джойстика
-        if (is_structure)
+        if (is_tracked)
         {
-            is_structure = false;
+            is_tracked = false;
             if (Input.touchCount > 0)
             {
                 foreach (var item in Input.touches)
                 {
                     if (item.fingerId == cur_finger_id)
                     {
-                        is_structure = true;
+                        is_tracked = true;
                         mouse_pos = new Vector3(item.position.x, item.position.y, 0);
                         // The offset is divided by the radius and clamped to the unit circle. A
                         // dead zone of 0.2 is applied, then the value is scaled by 1.5 and clamped
@@ -110,7 +110,7 @@ public class UIJoistick : MonoBehaviour
                     }
                 }
             }
-            if (!is_structure)
+            if (!is_tracked)
             {
                 cur_finger_id = int.MinValue;
             }

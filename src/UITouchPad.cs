@@ -80,21 +80,21 @@ public class UITouchPad : MonoBehaviour
 
             Vector3 mouse_pos = Vector3.zero;
 
-            bool is_structure;
+            bool is_tracked;
             if (cur_finger_id == int.MinValue)
             {
-                is_structure = false;
+                is_tracked = false;
             }
             else
             {
-                is_structure = true;
+                is_tracked = true;
             }
 
             float ver_vol = 0;
             float hor_vol = 0;
 
             //определение первоначального касания джойстика
-            if (!is_structure)
+            if (!is_tracked)
             if (Input.touchCount > 0)
             {
                     foreach (var item in Input.touches)
@@ -105,7 +105,7 @@ public class UITouchPad : MonoBehaviour
                                 if (item.position.x < max.x)
                                     if (item.position.y < max.y)
                                     {
-                                        is_structure = true;
+                                        is_tracked = true;
 
                                         cur_finger_id = item.fingerId;
                                         prev_pos = item.position;
@@ -114,9 +114,9 @@ public class UITouchPad : MonoBehaviour
                 }
 
                 //слежение за пальцем который коснулся джойстика
-                if (is_structure)
+                if (is_tracked)
                 {
-                    is_structure = false;
+                    is_tracked = false;
                     if (Input.touchCount > 0)
                     {
                         foreach (var item in Input.touches)
@@ -128,7 +128,7 @@ public class UITouchPad : MonoBehaviour
                                         if (item.position.x < max.x)
                                             if (item.position.y < max.y)
                                             {
-                                                is_structure = true;
+                                                is_tracked = true;
 
                                                 // The axes are swapped on purpose: vertical movement
                                                 // goes to hor_vol and horizontal movement goes to
@@ -143,7 +143,7 @@ public class UITouchPad : MonoBehaviour
                     }
                     // If the finger leaves the rectangle, tracking ends even though the touch
                     // continues.
-                    if (!is_structure)
+                    if (!is_tracked)
                     {
                         cur_finger_id = int.MinValue;
                     }

@@ -65,10 +65,10 @@ public class WeaponObj : MonoBehaviour {
 			if(pricel != null ){
 				
 				RaycastHit hit;
-				float des=100f;
+				float dist=100f;
 				
-				if(Physics.Raycast(transform.position, transform.forward, out hit, des)){
-					des = hit.distance;
+				if(Physics.Raycast(transform.position, transform.forward, out hit, dist)){
+					dist = hit.distance;
 					
 					MoveChar mc =  hit.collider.GetComponent<MoveChar>();
 
@@ -90,11 +90,11 @@ public class WeaponObj : MonoBehaviour {
 				
 				// Pulls the crosshair slightly short of the hit and keeps it at least 3 away. A
 				// hit at 50 gives 49, so the scale is 49/30*0.15, about 0.245.
-				des-=des/50f;
-				if(des < 3f)
-					des = 3f;
-				pricel.localScale = new Vector3(1,1,1) * (des/30f)*0.15f;
-				pricel.localPosition = new Vector3(0,0,des);
+				dist-=dist/50f;
+				if(dist < 3f)
+					dist = 3f;
+				pricel.localScale = new Vector3(1,1,1) * (dist/30f)*0.15f;
+				pricel.localPosition = new Vector3(0,0,dist);
 				
 				if(pricel.childCount>0){
 					pricel.GetChild(0).localScale = new Vector3(2+razbros, 1, 2+razbros);
