@@ -70,12 +70,12 @@ public class ServersList : MonoBehaviour {
         t1 = 0;
 
         // The poll returns what the earlier request produced, so results lag one request behind.
-        HostData[] c = MasterServer.PollHostList();
+        HostData[] hosts = MasterServer.PollHostList();
         MasterServer.RequestHostList(ServerSetting.gameType);
-        print("hosts: " + c.Length +"     !!!! " + Random.value);
-        if (c.Length > 0)
+        print("hosts: " + hosts.Length +"     !!!! " + Random.value);
+        if (hosts.Length > 0)
         {
-            FillList(c);
+            FillList(hosts);
         }
 	}
 
