@@ -52,16 +52,9 @@ public class BotChar : MonoBehaviour {
         {
             if (c.GetComponent<Otmetka>())
             {
-                bool pref_flag_take = false;
-
-                if (this_char.Take_flag)
-                {
-                    pref_flag_take = true;
-                }
-
                 // A flag carrier takes the other team's route list, heading back instead of
                 // onward; team 0 ignores this and picks either list at random below.
-                if (pref_flag_take)
+                if (this_char.Take_flag)
                 {
                     if (this_char.current_cmd == TEAM.BLUE)
                     {

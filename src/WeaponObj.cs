@@ -159,7 +159,7 @@ public class WeaponObj : MonoBehaviour {
 			if(Network.isServer){
 				transform.root.GetComponent<MoveChar>().DoVistrel(transform.position, ort);
 			}else{
-				transform.root.GetComponent<NetworkView>().RPC("DoVistrel", RPCMode.Server, new object[]{transform.position, ort});
+				transform.root.GetComponent<NetworkView>().RPC("DoVistrel", RPCMode.Server, transform.position, ort);
 			}
 			
 			
