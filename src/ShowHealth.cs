@@ -20,8 +20,6 @@ public class ShowHealth : MonoBehaviour {
 	
         if(target!=null)
         {
-            // If both life values are integers, the division truncates, so the bar shows only 0 or
-            // full.
             health.rectTransform.localScale = new Vector3(target.Cur_lifes / target.Max_lifes, 1, 1);
         }
         else
