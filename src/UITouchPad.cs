@@ -78,8 +78,6 @@ public class UITouchPad : MonoBehaviour
                 del_action();
             }
 
-            Vector3 mouse_pos = Vector3.zero;
-
             bool is_tracked;
             if (cur_finger_id == int.MinValue)
             {
@@ -99,7 +97,6 @@ public class UITouchPad : MonoBehaviour
             {
                     foreach (var item in Input.touches)
                     {
-                        mouse_pos = new Vector3(item.position.x, item.position.y, 0);
                         if (item.position.x > min.x)
                             if (item.position.y > min.y)
                                 if (item.position.x < max.x)
